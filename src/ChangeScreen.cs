@@ -1,0 +1,10 @@
+using UnityEngine;
+using UniRx;
+using UniRx.Triggers;
+
+/// <summary>
+/// Holds no members or behaviour.
+/// </summary>
+public class ChangeScreen : MonoBehaviour
+{
+}

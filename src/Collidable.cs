@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// LifeController subtracts damage on hit, so a negative value heals.
+/// </summary>
+public class Collidable : MonoBehaviour
+{
+    public int damage;
+    
+	public Collidable()
+	{
+	}
+}

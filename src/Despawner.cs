@@ -1,0 +1,23 @@
+using UnityEngine;
+using UniRx;
+using UniRx.Triggers;
+
+public class Despawner : MonoBehaviour {
+
+	public Despawner()
+	{
+	}
+
+    /// <summary>
+    /// Destroys only objects tagged Enemy entering this trigger.
+    /// </summary>
+    public void Start()
+    {
+        this.OnTriggerEnter2DAsObservable()
+            .Subscribe(col =>
+            {
+                if (col.tag == "Enemy")
+                    Destroy(col.gameObject);
+            });
+    }
+}

@@ -1,0 +1,22 @@
+using System.Linq;
+using UnityEngine;
+using UniRx;
+
+public class NuvemResView : MonoBehaviour
+{
+
+    AnimatorView AnimView;
+    
+    void Start()
+    {
+        var stream = DataBase.GetInstance().Player;
+
+        if (!AnimView)
+        {
+            AnimView = GetComponent<AnimatorView>();
+        }
+
+        // Fires "res" only when Ressurect emits true.
+        AnimView.SetTrigger(stream.Ressurect.Where(val => { bool b = true; return val == b; }), "res");
+    }
+}
