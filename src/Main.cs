@@ -75,8 +75,8 @@ public class Main : MonoBehaviour {
                 CanContinue = true;
             }
 
-            // Any screen other than splash or game marks that the next spawn should wait.
-            if (ScreenManager.GetInstance().CurrentScreen.Value != ScreenManager.ScreenType.Splash 
+            // Any screen other than Start or Game marks that the next spawn should wait.
+            if (ScreenManager.GetInstance().CurrentScreen.Value != ScreenManager.ScreenType.Start 
                 && ScreenManager.GetInstance().CurrentScreen.Value != ScreenManager.ScreenType.Game) {
                 ShouldCooldownBeforeSpawn = true;
             }
@@ -98,8 +98,8 @@ public class Main : MonoBehaviour {
         });
 
         GameStart.Where((start) => { bool True = true; return start == True; }).Subscribe(_ => {
-            // Score and level progress reset only for a fresh run, from splash or results.
-            if (ScreenManager.GetInstance().PreviousScreen.Value == ScreenManager.ScreenType.Splash || ScreenManager.GetInstance().PreviousScreen.Value == ScreenManager.ScreenType.Resultado) {
+            // Score and level progress reset only for a fresh run, from Start or results.
+            if (ScreenManager.GetInstance().PreviousScreen.Value == ScreenManager.ScreenType.Start || ScreenManager.GetInstance().PreviousScreen.Value == ScreenManager.ScreenType.Resultado) {
                 Player.SetScore(0);
                 ResetLevel();
             }
@@ -132,6 +132,7 @@ public class Main : MonoBehaviour {
             LevelData level = dataset[UnityEngine.Random.Range(0, dataset.Count())];
             targetrepeticoes = level.repeticoes;
             GameObject newlevel = spawner.Spawn(level, DataBase.GetInstance().LevelPrefab);
+            newlevel.GetComponent<Controller>().die.Subscribe(_ => IncrementLevel(newlevel));
             
         } else {
             Debug.Log("Terminaram levels disponíveis");
