@@ -41,6 +41,7 @@ public class GameScene
         var prefabs = Make("Prefabs");
         prefabs.SetActive(false);
         var bullet = Make("Bullet", prefabs).AddComponent<Bullet>();
+        bullet.tag = "Bullet";
         bullet.GetComponent<Rigidbody2D>().mass = 0.03f;
         bullet.ExplosionVisual = Make("Explosion", bullet.gameObject);
         bullet.ExplosionVisual.SetActive(false);
@@ -53,7 +54,7 @@ public class GameScene
             prefab.tag = "Enemy";
             prefab.AddComponent<EnemyController>().EnemyName = enemy.id;
             prefab.AddComponent<Movement2D>();
-            prefab.AddComponent<Collidable>().damage = 40;
+            prefab.AddComponent<Collidable>().damage = 50;
             prefab.AddComponent<CircleCollider2D>();
             data.EnemyPrefabs.Add(prefab.GetComponent<EnemyController>());
         }

@@ -64,12 +64,14 @@ namespace UnityEngine
         {
             frameCount++;
             scaledTime += FrameSeconds * Time.timeScale;
-            foreach (var b in Live().ToArray())
-                if (!b.started && b.enabledCalled && b.gameObject.activeInHierarchy)
-                {
-                    b.started = true;
-                    b.Send("Start");
-                }
+            Behaviour[] starting;
+            while ((starting = Live().Where(b => !b.started).ToArray()).Length > 0)
+                foreach (var b in starting)
+                    if (!b.started && b.enabledCalled && b.gameObject.activeInHierarchy)
+                    {
+                        b.started = true;
+                        b.Send("Start");
+                    }
             if (Time.timeScale > 0)
             {
                 foreach (var b in Live().Where(b => b.started).ToArray()) if (b) b.Send("FixedUpdate");
