@@ -30,8 +30,8 @@ while ((line = Console.ReadLine()) != null)
             default: Console.WriteLine("error: unknown command " + w[0]); break;
         }
     }
-    catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+    catch (Exception e)
     {
-        Console.WriteLine("error: " + e.Message);
+        Console.WriteLine("error: " + (e.InnerException ?? e).Message);
     }
 }

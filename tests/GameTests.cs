@@ -208,7 +208,7 @@ public class GameTests
     }
 
     [Fact]
-    public void AContinueAdThatIsSkippedOrNotReadyDoesNotRevive()
+    public void AContinueAdThatIsSkippedFailsOrIsNotReadyDoesNotRevive()
     {
         Start();
         Die();
@@ -216,6 +216,14 @@ public class GameTests
         g.Click("ContinueAd");
         g.Wait(0.02f);
         Assert.Equal(Screen.Resultado, g.Screen);
+
+        Rebuild();
+        Start();
+        Die();
+        g.Ad("failed");
+        g.Click("ContinueAd");
+        g.Wait(0.02f);
+        Assert.Equal(Screen.UnavailableAd, g.Screen);
 
         Rebuild();
         Start();
