@@ -56,7 +56,7 @@ namespace UnityEngine
         {
             get
             {
-                var cameras = Host.objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Camera>()).Where(c => c).ToArray();
+                var cameras = Host.Active<Camera>();
                 return cameras.FirstOrDefault(c => c.tag == "MainCamera") ?? cameras.FirstOrDefault();
             }
         }

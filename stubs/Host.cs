@@ -54,10 +54,15 @@ namespace UnityEngine
 
         internal static void Later(Action action) { later.Add(action); }
 
+        // The components of type T on the objects active in the hierarchy.
+        internal static T[] Active<T>()
+        {
+            return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToArray();
+        }
+
         static IEnumerable<Behaviour> Live()
         {
-            return objects.ToArray().SelectMany(o => o.components.OfType<Behaviour>().ToArray())
-                          .Where(b => !b.destroyed && b.enabledCalled && b.gameObject.activeInHierarchy);
+            return Active<Behaviour>().Where(b => !b.destroyed && b.enabledCalled);
         }
 
         public static void Frame()

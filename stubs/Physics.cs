@@ -39,11 +39,6 @@ namespace UnityEngine
     {
         internal static HashSet<KeyValuePair<CircleCollider2D, CircleCollider2D>> touching = new HashSet<KeyValuePair<CircleCollider2D, CircleCollider2D>>();
 
-        static CircleCollider2D[] Active()
-        {
-            return Host.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<CircleCollider2D>()).ToArray();
-        }
-
         static bool Overlap(Vector2 a, float ra, Vector2 b, float rb)
         {
             var d = a - b;
@@ -53,17 +48,17 @@ namespace UnityEngine
         public static int OverlapCircle(Vector2 point, float radius, ContactFilter2D contactFilter, Collider2D[] results)
         {
             int count = 0;
-            foreach (var c in Active())
+            foreach (var c in Host.Active<CircleCollider2D>())
                 if (count < results.Length && Overlap(point, radius, c.transform.position, c.radius)) results[count++] = c;
             return count;
         }
 
         internal static void Step(float seconds)
         {
-            foreach (var body in Host.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody2D>()).ToArray())
+            foreach (var body in Host.Active<Rigidbody2D>())
                 if (body.constraints != RigidbodyConstraints2D.FreezeAll)
                     body.transform.position = body.transform.position + (Vector3)(body.velocity * seconds);
-            var colliders = Active();
+            var colliders = Host.Active<CircleCollider2D>();
             var now = new HashSet<KeyValuePair<CircleCollider2D, CircleCollider2D>>();
             for (int i = 0; i < colliders.Length; i++)
                 for (int j = i + 1; j < colliders.Length; j++)
