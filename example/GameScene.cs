@@ -34,7 +34,7 @@ public class GameScene
         Make("TouchHandler").AddComponent<TouchHandler>();
         var data = Make("DataBase").AddComponent<DataBase>();
         var audio = Make("AudioManager").AddComponent<AudioManager>();
-        foreach (var field in typeof(AudioManager).GetFields().Where(f => f.FieldType == typeof(AudioSource)))
+        foreach (var field in AudioFields)
             field.SetValue(audio, Make(field.Name, audio.gameObject).AddComponent<AudioSource>());
 
         // Prefabs sit under an inactive parent, so they never wake.
@@ -182,6 +182,12 @@ public class GameScene
         Host.Frame();
     }
 
+    // The AudioManager's sources: the scene makes one for each, and Show lists those playing.
+    static IEnumerable<System.Reflection.FieldInfo> AudioFields
+    {
+        get { return typeof(AudioManager).GetFields().Where(f => f.FieldType == typeof(AudioSource)); }
+    }
+
     GameObject Make(string name, GameObject parent = null, float x = 0, float y = 0)
     {
         var o = new GameObject(name);
@@ -297,7 +303,7 @@ public class GameScene
         s.AppendFormat("player: life {0}, angle {1}, charge {2:0.0}\n", Player.Life.life.Value, Player.Angle.Value, Player.ForceMultiplier.Value);
         s.AppendLine("enemies: " + string.Join(", ", Enemies.Select(e => e.name + " at " + e.transform.position).ToArray()));
         var audio = AudioManager.GetInstance();
-        s.Append("playing: " + string.Join(", ", typeof(AudioManager).GetFields().Where(f => f.FieldType == typeof(AudioSource) && ((AudioSource)f.GetValue(audio)).isPlaying).Select(f => f.Name)));
+        s.Append("playing: " + string.Join(", ", AudioFields.Where(f => ((AudioSource)f.GetValue(audio)).isPlaying).Select(f => f.Name)));
         return s.ToString();
     }
 }
