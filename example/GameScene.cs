@@ -109,6 +109,7 @@ public class GameScene
         particles.ParticlesToSpawn = new List<ParticleView.ParticlesInfo> { explosion };
 
         ui = Make("UI");
+        ShowOn(startText, Screen.Start);
         var start = Panel(Screen.Start);
         Button(start, "StartConfig", Screen.Config);
         Button(start, "StartPowerUp", Screen.PowerUp);
@@ -200,11 +201,17 @@ public class GameScene
     {
         var panel = Make(screen + "Panel", ui);
         panel.SetActive(false);
-        var show = ui.AddComponent<ActivateScreenElement>();
-        show.ScreenElements = new List<GameObject> { panel };
-        show.ActiveScreens = new List<Screen> { screen };
+        ShowOn(panel, screen);
         Panels[screen] = panel;
         return panel;
+    }
+
+    // The element, with its colliders, is in play only on this screen.
+    void ShowOn(GameObject element, Screen screen)
+    {
+        var show = ui.AddComponent<ActivateScreenElement>();
+        show.ScreenElements = new List<GameObject> { element };
+        show.ActiveScreens = new List<Screen> { screen };
     }
 
     Button Button(GameObject panel, string name, Screen? next = null, bool back = false)

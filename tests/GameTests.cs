@@ -193,6 +193,22 @@ public class GameTests
     }
 
     [Fact]
+    public void ABulletExplodingAtTheStartTextWhileContinueIsUpLeavesTheScreenOnContinue()
+    {
+        Start();
+        g.Wait(3);
+        g.Shoot(0, 0.5f);
+        var bullet = Bullets.Single();
+        while (bullet.GetComponent<Rigidbody2D>().constraints != RigidbodyConstraints2D.FreezeAll) g.Wait(0.02f);
+        Assert.Equal(Screen.Continue, g.Screen);
+        // Within the explosion radius (1) plus the start text collider's (1.5) of where it stands.
+        Assert.True(Distance(bullet.transform.position, new Vector3(0, 2, 0)) < 2.5f);
+        g.Wait(1);
+        Assert.Equal(Screen.Continue, g.Screen);
+        Assert.Equal(0, g.Player.Life.life.Value);
+    }
+
+    [Fact]
     public void AFinishedContinueAdRevivesThePlayerAndTheWaveGoesOn()
     {
         Start();
