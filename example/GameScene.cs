@@ -54,7 +54,7 @@ public class GameScene
             prefab.tag = "Enemy";
             prefab.AddComponent<EnemyController>().EnemyName = enemy.id;
             prefab.AddComponent<Movement2D>();
-            prefab.AddComponent<Collidable>().damage = 50;
+            prefab.AddComponent<Collidable>().damage = 40;
             prefab.AddComponent<CircleCollider2D>();
             data.EnemyPrefabs.Add(prefab.GetComponent<EnemyController>());
         }

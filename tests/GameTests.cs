@@ -39,10 +39,10 @@ public class GameTests
 
     static GameObject[] Bullets { get { return GameObject.FindGameObjectsWithTag("Bullet"); } }
 
-    // The first wave's two enemies reach the player: life 100, 50, 0.
+    // The first three enemies reach the player: life 100, 60, 20, 0.
     void Die()
     {
-        g.Wait(4.3f);
+        g.Wait(5.3f);
         Assert.Equal(0, g.Player.Life.life.Value);
     }
 
@@ -165,11 +165,16 @@ public class GameTests
         Start();
         Assert.Equal("100", Text("HealthText"));
         g.Wait(3.3f);
-        Assert.Equal(50, g.Player.Life.life.Value);
-        Assert.Equal("50", Text("HealthText"));
-        Assert.Equal(0.5f, g.LifeBar.fillAmount);
+        Assert.Equal(60, g.Player.Life.life.Value);
+        Assert.Equal("60", Text("HealthText"));
+        Assert.Equal(0.6f, g.LifeBar.fillAmount);
         Assert.Equal(new Color(1, 200 / 255f, 0), g.LifeBar.color);
         Assert.True(audio.damageAudio.isPlaying);
+        Assert.False(audio.dyingAudio.isPlaying);
+        g.Wait(1);
+        Assert.Equal("20", Text("HealthText"));
+        Assert.Equal(Color.red, g.LifeBar.color);
+        Assert.True(audio.dyingAudio.isPlaying);
     }
 
     [Fact]
@@ -182,7 +187,7 @@ public class GameTests
         g.Click("ContinueAd");
         g.Wait(0.02f);
         Assert.Equal(Screen.Game, g.Screen);
-        g.Wait(2);
+        g.Player.Life.Damage(100);
         Assert.Equal(Screen.Resultado, g.Screen);
 
         Rebuild();
@@ -196,7 +201,7 @@ public class GameTests
     public void ABulletExplodingAtTheStartTextWhileContinueIsUpLeavesTheScreenOnContinue()
     {
         Start();
-        g.Wait(3);
+        g.Wait(4.2f);
         g.Shoot(0, 0.5f);
         var bullet = Bullets.Single();
         while (bullet.GetComponent<Rigidbody2D>().constraints != RigidbodyConstraints2D.FreezeAll) g.Wait(0.02f);
