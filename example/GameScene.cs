@@ -21,6 +21,7 @@ public class GameScene
     public Dictionary<Screen, GameObject> Panels = new Dictionary<Screen, GameObject>();
     public Dictionary<string, Text> Texts = new Dictionary<string, Text>();
     readonly GameObject root, ui;
+    readonly List<Animator> animators = new List<Animator>();
 
     public GameScene()
     {
@@ -60,7 +61,7 @@ public class GameScene
         }
 
         var player = Make("Player", root, 0, -4);
-        player.AddComponent<Animator>().AddEvent("Res", "RessurectEnd");
+        Animator(player).AddEvent("Res", "RessurectEnd");
         player.AddComponent<AnimatorView>();
         player.AddComponent<AudioView>();
         player.AddComponent<HighScore>();
@@ -82,14 +83,14 @@ public class GameScene
         lifeView.stream = player.GetComponent<LifeController>();
         LifeBar = lifeView.lifeBar = lifeView.gameObject.AddComponent<Image>();
         var cloud = Make("Cloud", root, 0, -4.5f);
-        cloud.AddComponent<Animator>();
+        Animator(cloud);
         cloud.AddComponent<AnimatorView>();
         cloud.AddComponent<NuvemResView>();
 
         var startText = Make("StartText", root, 0, 2);
         startText.tag = "StartText";
         startText.AddComponent<CircleCollider2D>().radius = 1.5f;
-        startText.AddComponent<Animator>().AddEvent("Start", "Change");
+        Animator(startText).AddEvent("Start", "Change");
         startText.AddComponent<StartTextView>().Screen = Screen.Game;
 
         Spawner = main.spawner = Make("Spawner", root, 0, 5).AddComponent<Spawner>();
@@ -195,6 +196,13 @@ public class GameScene
         o.transform.parent = (parent ?? root).transform;
         o.transform.localPosition = new Vector3(x, y, 0);
         return o;
+    }
+
+    Animator Animator(GameObject o)
+    {
+        var animator = o.AddComponent<Animator>();
+        animators.Add(animator);
+        return animator;
     }
 
     GameObject Panel(Screen screen)
@@ -309,6 +317,14 @@ public class GameScene
         s.AppendFormat("life bar: fill {0:0.00}, colour {1}\n", LifeBar.fillAmount, LifeBar.color);
         s.AppendFormat("player: life {0}, angle {1}, charge {2:0.0}\n", Player.Life.life.Value, Player.Angle.Value, Player.ForceMultiplier.Value);
         s.AppendLine("enemies: " + string.Join(", ", Enemies.Select(e => e.name + " at " + e.transform.position).ToArray()));
+        float music, sound;
+        MusicMixer.GetFloat("Volume", out music);
+        SoundMixer.GetFloat("Volume", out sound);
+        s.AppendFormat("mixers: music {0}, sound {1}\n", music, sound);
+        var camera = Camera.main.transform.position;
+        s.AppendFormat("camera: ({0:0.000}, {1:0.000})\n", camera.x, camera.y);
+        s.AppendLine("particles playing: " + string.Join(", ", root.GetComponentsInChildren<ParticleSystem>().Where(p => p.isPlaying).Select(p => p.name)));
+        s.AppendLine("animators: " + string.Join("; ", animators.Select(a => a.name + " {" + string.Join(", ", a.Parameters.Select(p => p.Key + " " + (p.Value is bool ? p.Value.ToString().ToLower() : p.Value))) + "}")));
         var audio = AudioManager.GetInstance();
         s.Append("playing: " + string.Join(", ", AudioFields.Where(f => ((AudioSource)f.GetValue(audio)).isPlaying).Select(f => f.Name)));
         return s.ToString();

@@ -26,6 +26,9 @@ namespace UnityEngine
         public bool GetBool(string name) { return parameters.ContainsKey(name) && (bool)parameters[name]; }
         public float GetFloat(string name) { return parameters.ContainsKey(name) ? (float)parameters[name] : 0; }
 
+        // What the scripts have set: trigger counts, bools and floats, by name.
+        public IEnumerable<KeyValuePair<string, object>> Parameters { get { return parameters; } }
+
         // How many times the trigger has been set.
         public int TriggerCount(string name) { return parameters.ContainsKey(name) ? (int)parameters[name] : 0; }
     }

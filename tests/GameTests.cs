@@ -224,6 +224,7 @@ public class GameTests
         Assert.Equal(Screen.Game, g.Screen);
         Assert.Equal("100", Text("HealthText"));
         Assert.Equal(1, GameObject.Find("Cloud").GetComponent<Animator>().TriggerCount("res"));
+        Assert.False(g.Player.GetComponent<Animator>().GetBool("Death"));
         g.Wait(1.5f);
         Assert.Contains(Enemies, e => e.name == "lateral(Clone)");
     }
