@@ -21,7 +21,6 @@ public class GameScene
     public Dictionary<Screen, GameObject> Panels = new Dictionary<Screen, GameObject>();
     public Dictionary<string, Text> Texts = new Dictionary<string, Text>();
     readonly GameObject root, ui;
-    readonly List<Animator> animators = new List<Animator>();
 
     public GameScene()
     {
@@ -61,7 +60,7 @@ public class GameScene
         }
 
         var player = Make("Player", root, 0, -4);
-        Animator(player).AddEvent("Res", "RessurectEnd");
+        player.AddComponent<Animator>().AddEvent("Res", "RessurectEnd");
         player.AddComponent<AnimatorView>();
         player.AddComponent<AudioView>();
         player.AddComponent<HighScore>();
@@ -83,14 +82,14 @@ public class GameScene
         lifeView.stream = player.GetComponent<LifeController>();
         LifeBar = lifeView.lifeBar = lifeView.gameObject.AddComponent<Image>();
         var cloud = Make("Cloud", root, 0, -4.5f);
-        Animator(cloud);
+        cloud.AddComponent<Animator>();
         cloud.AddComponent<AnimatorView>();
         cloud.AddComponent<NuvemResView>();
 
         var startText = Make("StartText", root, 0, 2);
         startText.tag = "StartText";
         startText.AddComponent<CircleCollider2D>().radius = 1.5f;
-        Animator(startText).AddEvent("Start", "Change");
+        startText.AddComponent<Animator>().AddEvent("Start", "Change");
         startText.AddComponent<StartTextView>().Screen = Screen.Game;
 
         Spawner = main.spawner = Make("Spawner", root, 0, 5).AddComponent<Spawner>();
@@ -196,13 +195,6 @@ public class GameScene
         o.transform.parent = (parent ?? root).transform;
         o.transform.localPosition = new Vector3(x, y, 0);
         return o;
-    }
-
-    Animator Animator(GameObject o)
-    {
-        var animator = o.AddComponent<Animator>();
-        animators.Add(animator);
-        return animator;
     }
 
     GameObject Panel(Screen screen)
@@ -324,7 +316,7 @@ public class GameScene
         var camera = Camera.main.transform.position;
         s.AppendFormat("camera: ({0:0.000}, {1:0.000})\n", camera.x, camera.y);
         s.AppendLine("particles playing: " + string.Join(", ", root.GetComponentsInChildren<ParticleSystem>().Where(p => p.isPlaying).Select(p => p.name)));
-        s.AppendLine("animators: " + string.Join("; ", animators.Select(a => a.name + " {" + string.Join(", ", a.Parameters.Select(p => p.Key + " " + (p.Value is bool ? p.Value.ToString().ToLower() : p.Value))) + "}")));
+        s.AppendLine("animators: " + string.Join("; ", root.GetComponentsInChildren<Animator>().Select(a => a.name + " {" + string.Join(", ", a.Parameters.Select(p => p.Key + " " + (p.Value is bool ? p.Value.ToString().ToLower() : p.Value))) + "}")));
         var audio = AudioManager.GetInstance();
         s.Append("playing: " + string.Join(", ", AudioFields.Where(f => ((AudioSource)f.GetValue(audio)).isPlaying).Select(f => f.Name)));
         return s.ToString();
