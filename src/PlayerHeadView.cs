@@ -97,9 +97,9 @@ public class PlayerHeadView : MonoBehaviour
     
     void OnTouchEnded()
     {
-        // Adds the distance of MinAngle from zero over the full range, e.g. MinAngle -45, MaxAngle
-        // 45 and lastAngle 0 give 0.5.
-        float angle = lastAngle + Mathf.Abs(GetComponent<PlayerController>().Data.Value.MinAngle)/(Mathf.Abs(GetComponent<PlayerController>().Data.Value.MinAngle) + GetComponent<PlayerController>().Data.Value.MaxAngle);
+        // Maps lastAngle from MinAngle..MaxAngle onto 0..1, e.g. MinAngle -45, MaxAngle 45 and
+        // lastAngle 0 give 0.5.
+        float angle = (lastAngle + Mathf.Abs(GetComponent<PlayerController>().Data.Value.MinAngle))/(Mathf.Abs(GetComponent<PlayerController>().Data.Value.MinAngle) + GetComponent<PlayerController>().Data.Value.MaxAngle);
         anim.SetFloat("Angle", angle);
         DirectionVisual.SetActive(false);
         Head.transform.Rotate(Vector3.back, lastAngle);

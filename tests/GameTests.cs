@@ -78,6 +78,7 @@ public class GameTests
         Assert.Equal(velocity.x, velocity.y, 3);
         Assert.True(velocity.x > 0);
         Assert.Equal(0, g.Player.Angle.Value);
+        Assert.Equal(1, g.Player.GetComponent<Animator>().GetFloat("Angle"));
     }
 
     [Fact]
