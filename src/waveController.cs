@@ -81,8 +81,8 @@ public class WaveController : Controller
             {
                 pos.x = UnityEngine.Random.Range(  s.transform.position.x + s.SpawnArea.xMin - s.SpawnArea.width  / 2,
                                                  s.transform.position.x + s.SpawnArea.xMax - s.SpawnArea.width / 2);
-                pos.y = UnityEngine.Random.Range(s.transform.position.y + s.SpawnArea.yMin,
-                                                 s.transform.position.y + s.SpawnArea.yMax);
+                pos.y = UnityEngine.Random.Range(s.transform.position.y + s.SpawnArea.yMin - s.SpawnArea.height / 2,
+                                                 s.transform.position.y + s.SpawnArea.yMax - s.SpawnArea.height / 2);
             }
             else // Setando no range que a gente ta usando
             {

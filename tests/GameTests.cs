@@ -143,6 +143,17 @@ public class GameTests
     }
 
     [Fact]
+    public void AWaveEntryOutOfRangeSpawnsAtRandomInsideTheSpawnArea()
+    {
+        foreach (var level in DataBase.GetInstance().Levels.levels)
+            level.spawner = Enumerable.Range(0, 20).Select(i => new SpawnerData { id = "lateral", x = 200 }).ToArray();
+        Start();
+        g.Wait(1);
+        Assert.True(Enemies.Length >= 20);
+        Assert.All(Enemies, e => Assert.InRange(e.transform.position.y, 4, 6));
+    }
+
+    [Fact]
     public void EnemiesMoveByTheirMovementAndTheDespawnerRemovesThem()
     {
         Start();
