@@ -22,8 +22,8 @@ public class Bullet : MonoBehaviour {
         //Comportamento de Game and Pause
         ScreenManager.GetInstance().CurrentScreen.Subscribe(screen => {
 
-                // The screen stream outlives the bullet; Unity's null check skips callbacks after
-                // it is destroyed.
+                // The screen stream outlives the bullet; AddTo ends this subscription when the
+                // bullet is destroyed.
                 if (this != null) {
                     if (screen == ScreenManager.ScreenType.Game) {
                         gameObject.SetActive(true);
@@ -32,7 +32,7 @@ public class Bullet : MonoBehaviour {
                         gameObject.SetActive(false);
                     }
                 }
-        });
+        }).AddTo(this);
 
         AudioManager.GetInstance().shotFiringAudio.Play();
 

@@ -29,8 +29,7 @@ public class Movement2D : MonoBehaviour
         Observable.EveryFixedUpdate()
                   .Subscribe(_ =>
                   {
-                      // The subscription is not tied to this object, so the null check stops
-                      // movement after destruction.
+                      // AddTo ends the subscription when this object is destroyed.
                       if (Main.GetInstance() && !Main.GetInstance().Paused && this != null)
                       {
                           switch (CurrentType)
@@ -46,6 +45,6 @@ public class Movement2D : MonoBehaviour
                                   break;
                           }
                       }
-                  });
+                  }).AddTo(this);
     }
 }

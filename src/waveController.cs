@@ -34,9 +34,8 @@ public class WaveController : Controller
                                                    screen == ScreenManager.ScreenType.Start   )
                                 .Subscribe(screen =>
                                 {
-                                    // This subscription is never disposed, so it outlives the
-                                    // controller. The Unity null check skips a controller that was
-                                    // already destroyed.
+                                    // AddTo ends this subscription when the controller is
+                                    // destroyed.
                                     if (this)
                                     {
                                         if (screen == ScreenManager.ScreenType.Resultado)
@@ -45,7 +44,7 @@ public class WaveController : Controller
                                             Main.GetInstance().ShouldCooldownBeforeSpawn = false;
                                         Destroy(this.gameObject);
                                     }
-                                });
+                                }).AddTo(this);
         StartCoroutine(SpawnEnemy());
     }
 

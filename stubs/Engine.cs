@@ -118,6 +118,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal List<Component> components = new List<Component>();
+        internal List<IDisposable> disposeOnDestroy = new List<IDisposable>();
         internal bool active = true;
         public string tag = "Untagged";
         public Transform transform { get; private set; }
@@ -197,6 +198,8 @@ namespace UnityEngine
         {
             if (destroyed) return;
             if (activeInHierarchy) Deactivate();
+            foreach (var b in GetComponents<Behaviour>().Where(b => b.awoken)) b.Send("OnDestroy");
+            foreach (var d in disposeOnDestroy) d.Dispose();
             foreach (var child in transform.children.ToArray()) child.gameObject.DestroyNow();
             if (transform.parent != null) transform.parent.children.Remove(transform);
             foreach (var c in components) c.destroyed = true;

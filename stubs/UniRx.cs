@@ -120,6 +120,13 @@ namespace UniRx
 
         public static IDisposable Subscribe<T>(this IObservable<T> source) { return source.Subscribe(_ => { }); }
 
+        // Disposes the subscription when the component's object is destroyed.
+        public static IDisposable AddTo(this IDisposable disposable, Component component)
+        {
+            component.gameObject.disposeOnDestroy.Add(disposable);
+            return disposable;
+        }
+
         public static IObservable<T> Where<T>(this IObservable<T> source, Func<T, bool> predicate)
         {
             return Create<T>(o => source.Subscribe(x => { if (predicate(x)) o.OnNext(x); }));

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 using Screen = ScreenManager.ScreenType;
@@ -124,6 +125,31 @@ public class GameTests
     }
 
     static float Distance(Vector3 a, Vector3 b) { return (float)Math.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y)); }
+
+    [Fact]
+    public void ABulletAndAnEnemyAreFreedOnceDestroyed()
+    {
+        Start();
+        var enemy = Weak(() => Enemies.Single().GetComponent<Movement2D>());
+        g.Shoot(0, 1.1f);
+        var bullet = Weak(() => Bullets.Single().GetComponent<Bullet>());
+        g.Click("Explode");
+        g.Wait(1);
+        Assert.False(Held(bullet));
+        Assert.False(Held(enemy));
+    }
+
+    // Gets the object in a frame of its own, so that no local of the test holds it.
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    static WeakReference Weak(Func<object> get) { return new WeakReference(get()); }
+
+    // Whether anything still holds the object once garbage is collected.
+    static bool Held(WeakReference o)
+    {
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        return o.IsAlive;
+    }
 
     [Fact]
     public void WavesFollowOneAnotherAndTheDifficultyAdvances()
