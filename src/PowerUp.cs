@@ -18,13 +18,17 @@ public class PowerUp : MonoBehaviour
     public List<Text> CountText;
     
     /// <summary>
-    /// Static and only ever added to, so it spans scenes and keeps every instance that ran Awake.
+    /// Static, so it spans scenes; each instance that ran Awake is in it until it is destroyed.
     /// </summary>
     public static  List<PowerUp> PowerUpList = new List<PowerUp>();
 
     void Awake(){
         PowerUpList.Add(this);
         Count = new ReactiveProperty<float>(Max);
+    }
+
+    void OnDestroy(){
+        PowerUpList.Remove(this);
     }
 
     void Start()
