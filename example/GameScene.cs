@@ -25,7 +25,7 @@ public class GameScene
     public GameScene()
     {
         Host.Reset();
-        Application.productName = "CloudShooter";
+        Application.identifier = "com.example.cloudshooter";
         root = new GameObject("Scene");
         root.SetActive(false);
 

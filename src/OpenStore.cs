@@ -8,8 +8,8 @@ public class OpenStore : MonoBehaviour {
 
     void Start() {
         this.GetComponent<Button>().OnClickAsObservable().Subscribe(_ => {
-            // Opens the store page using the product name as the package id.
-            Application.OpenURL("market://details?id=" + Application.productName);
+            // Opens the store page of this app's package id.
+            Application.OpenURL("market://details?id=" + Application.identifier);
         });
     }
 }

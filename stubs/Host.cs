@@ -215,7 +215,7 @@ namespace UnityEngine
     public static class Application
     {
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static string productName = "Game";
+        public static string identifier = "com.Company.Game";
 
         public static void OpenURL(string url)
         {

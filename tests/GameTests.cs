@@ -425,7 +425,7 @@ public class GameTests
     public void TheStoreButtonOpensTheStorePage()
     {
         g.Click("Store");
-        Assert.Equal("market://details?id=CloudShooter", Host.OpenedURL);
+        Assert.Equal("market://details?id=com.example.cloudshooter", Host.OpenedURL);
     }
 
     [Fact]
