@@ -31,8 +31,9 @@ public class VibrationManager : MonoBehaviour
 
 	void Start () {
 
-        // Skip(1) drops the value emitted on subscribe, so startup never vibrates. VibrationActive
-        // stays false until the toggle changes, and switching on vibrates once.
+        // VibrationActive starts as the toggle shows it. Skip(1) drops the value emitted on
+        // subscribe, so startup never vibrates, and switching on vibrates once.
+        VibrationActive = VibrationToggle.isOn;
         VibrationToggle.OnValueChangedAsObservable()
                        .Skip(1)
                        .Subscribe(x => {

@@ -405,6 +405,7 @@ public class GameTests
         Assert.True(g.MusicMixer.GetFloat("Volume", out volume) && volume == 0);
         g.Toggle("Sound");
         Assert.True(g.SoundMixer.GetFloat("Volume", out volume) && volume == -80);
+        Assert.True(VibrationManager.GetInstance().VibrationActive);
         g.Toggle("Vibration");
         Assert.Equal(0, Host.Vibrations);
         g.Toggle("Vibration");
