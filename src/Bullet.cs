@@ -77,7 +77,6 @@ public class Bullet : MonoBehaviour {
             }
         }
 
-        var visualSize = ExplosionVisual.transform.localScale;
         ExplosionVisual.SetActive(true);
         MainVisual.SetActive(false);
         // Freezing the body keeps the explosion in place until it is destroyed.

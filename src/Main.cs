@@ -97,7 +97,7 @@ public class Main : MonoBehaviour {
             }
         });
 
-        GameStart.Where((start) => { bool True = true; return start == True; }).Subscribe(_ => {
+        GameStart.Where(start => start).Subscribe(_ => {
             // Score and level progress reset only for a fresh run, from Start or results.
             if (ScreenManager.GetInstance().PreviousScreen.Value == ScreenManager.ScreenType.Start || ScreenManager.GetInstance().PreviousScreen.Value == ScreenManager.ScreenType.Resultado) {
                 Player.SetScore(0);

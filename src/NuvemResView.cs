@@ -17,6 +17,6 @@ public class NuvemResView : MonoBehaviour
         }
 
         // Fires "res" only when Ressurect emits true.
-        AnimView.SetTrigger(stream.Ressurect.Where(val => { bool b = true; return val == b; }), "res");
+        AnimView.SetTrigger(stream.Ressurect.Where(val => val), "res");
     }
 }

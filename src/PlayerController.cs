@@ -59,10 +59,7 @@ public class PlayerController : MonoBehaviour
         }
 
         IsDead.Value = false;
-        IsDead.Where(val => {
-            bool check = true;
-            return val == check;
-        }).Subscribe(_ => {
+        IsDead.Where(val => val).Subscribe(_ => {
             canShoot.Value = false;
         });
 
@@ -82,10 +79,7 @@ public class PlayerController : MonoBehaviour
         Life.ResetLife();
         
         Main.GetInstance().GameStart
-            .Where(start => {
-                bool check = true;
-                return start == check;
-            })
+            .Where(start => start)
             .Subscribe(x => {
                 Life.ResetLife();
             });
@@ -176,10 +170,7 @@ public class PlayerController : MonoBehaviour
                         Ressurect.Value = false;
                      });
         aMount
-                     .Where( _ => {
-                            bool check = true;
-                            return IsDead.Value == check;
-                     })
+                     .Where(_ => IsDead.Value)
                      .Subscribe(_ => {
                           Ressurect.Value = true;
                           IsDead.Value = false;
@@ -189,10 +180,7 @@ public class PlayerController : MonoBehaviour
                          IsDead.Value = true;
                      });
         // Dying mid-charge cancels the shot so no bullet fires and charge and angle reset.
-        IsDead.Where(val => {
-            bool check = true;
-            return val == check;
-        }).Subscribe(_ => {
+        IsDead.Where(val => val).Subscribe(_ => {
             CancelShoot();
         });
     }

@@ -45,7 +45,7 @@ public class PlayerView : MonoBehaviour
 
         
         // Skip(1) drops the first true, so this stream does not react to the first cancel.
-        IObservable<bool> FailedShootStream = Player.CanceledShoot.Where(val => {bool check = true; return val == check;}).Skip(1);
+        IObservable<bool> FailedShootStream = Player.CanceledShoot.Where(val => val).Skip(1);
         AnimView.SetTrigger(FailedShootStream, "FailShot");
         AnimView.SetBool(FailedShootStream, "Hold" , false);
 
@@ -60,12 +60,12 @@ public class PlayerView : MonoBehaviour
         AnimView.SetTrigger(ReleaseStream, "Shot");
         AnimView.SetBool(ReleaseStream, "Hold" , false);
 
-        AnimView.SetBool(Player.IsDead.Where(val => {bool check = true; return val == check;}), "Death", true);
+        AnimView.SetBool(Player.IsDead.Where(val => val), "Death", true);
         
         
-        AnimView.SetBool(Player.IsDead.Where(val => {bool check = true; return val == check;}), "Hold", false);
-        AnimView.SetTrigger(Player.Ressurect.Where(val => {bool check = true; return val == check;}), "Res");
-        AnimView.SetBool(Player.Ressurect.Where(val => {bool check = true; return val == check;}), "Death", false);
+        AnimView.SetBool(Player.IsDead.Where(val => val), "Hold", false);
+        AnimView.SetTrigger(Player.Ressurect.Where(val => val), "Res");
+        AnimView.SetBool(Player.Ressurect.Where(val => val), "Death", false);
 
 
         AnimView.SetTrigger(Player.Life.onhit.Where(x => x > 0), "Hurt");

@@ -65,12 +65,10 @@ public class WaveController : Controller
                 Main.GetInstance().ShouldCooldownBeforeSpawn = false;
             }
 
-            var id = e.id;
-
             // First throws when no enemy data or prefab matches id. Spawn calls OnSpawn before the
             // position below is set.
-            GameObject o = Main.GetInstance().spawner.Spawn((DataBase.GetInstance().Enemies.First(en => en.Key == id)).Value,
-                                                            DataBase.GetInstance().EnemyPrefabs.First(enp => enp.EnemyName == id));
+            GameObject o = Main.GetInstance().spawner.Spawn(DataBase.GetInstance().Enemies.First(en => en.Key == e.id).Value,
+                                                            DataBase.GetInstance().EnemyPrefabs.First(enp => enp.EnemyName == e.id));
             Spawner s = Main.GetInstance().spawner;
             Vector3 pos = Vector3.zero;
 
@@ -104,10 +102,9 @@ public class WaveController : Controller
         }
         
         // Avisando que a onda acabou
-        var stream = die as ReplaySubject<bool>;
         // Emitted only when all entries have run. A wave ended by a screen change is destroyed
         // without emitting.
-        stream.OnNext(true);
+        (die as ReplaySubject<bool>).OnNext(true);
 
         Destroy(this.gameObject);
     }
