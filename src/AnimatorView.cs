@@ -18,22 +18,22 @@ public class AnimatorView : MonoBehaviour
     /// Each call adds a lasting subscription. Every value fires the trigger, and the value itself
     /// is ignored.
     /// </summary>
-    public void SetTrigger<T>(IObservable<T> stream, string v)
+    public void SetTrigger<T>(IObservable<T> stream, string name)
     {
         stream.Subscribe(k =>
         {
-            Anim.SetTrigger(v);
+            Anim.SetTrigger(name);
         });
     }
 
     /// <summary>
-    /// Always sets the fixed v2, not the stream value.
+    /// Always sets the fixed value, not the stream value.
     /// </summary>
-    public void SetBool<T>(IObservable<T> stream, string v1, bool v2)
+    public void SetBool<T>(IObservable<T> stream, string name, bool value)
     {
         stream.Subscribe(k =>
         {
-            Anim.SetBool(v1, v2);
+            Anim.SetBool(name, value);
         });
     }
 	

@@ -9,7 +9,7 @@ public class NuvemResView : MonoBehaviour
     
     void Start()
     {
-        var stream = DataBase.GetInstance().Player;
+        var player = DataBase.GetInstance().Player;
 
         if (!AnimView)
         {
@@ -17,6 +17,6 @@ public class NuvemResView : MonoBehaviour
         }
 
         // Fires "res" only when Ressurect emits true.
-        AnimView.SetTrigger(stream.Ressurect.Where(val => val), "res");
+        AnimView.SetTrigger(player.Ressurect.Where(val => val), "res");
     }
 }

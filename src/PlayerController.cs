@@ -145,7 +145,7 @@ public class PlayerController : MonoBehaviour
                             return validShoot.Value;
                         })
                         .ThrottleFirst(TimeSpan.FromSeconds(Data.Value.ForceIncrementInterval))
-                        .Subscribe(xy => {
+                        .Subscribe(_ => {
                             if(!CanceledShoot.Value){
                                 ForceCalculator();
                             }
@@ -160,16 +160,16 @@ public class PlayerController : MonoBehaviour
         });
 
         // Reaching Game or Start while dead triggers the resurrect animation and clears IsDead.
-        var aMount = ScreenManager.GetInstance()
-                                  .CurrentScreen.Where(Screen => Screen == ScreenManager.ScreenType.Game || Screen == ScreenManager.ScreenType.Start);
+        var gameOrStartScreen = ScreenManager.GetInstance()
+                                             .CurrentScreen.Where(screen => screen == ScreenManager.ScreenType.Game || screen == ScreenManager.ScreenType.Start);
         // Start only clears Ressurect when canShoot is set, i.e. after RessurectEnd or a cooldown
         // has run.
         ScreenManager.GetInstance()
-                     .CurrentScreen.Where(Screen => Screen == ScreenManager.ScreenType.Game || (Screen == ScreenManager.ScreenType.Start && canShoot.Value)|| Screen == ScreenManager.ScreenType.Resultado)
+                     .CurrentScreen.Where(screen => screen == ScreenManager.ScreenType.Game || (screen == ScreenManager.ScreenType.Start && canShoot.Value)|| screen == ScreenManager.ScreenType.Resultado)
                      .Subscribe(_ => {
                         Ressurect.Value = false;
                      });
-        aMount
+        gameOrStartScreen
                      .Where(_ => IsDead.Value)
                      .Subscribe(_ => {
                           Ressurect.Value = true;

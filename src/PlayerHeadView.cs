@@ -55,8 +55,8 @@ public class PlayerHeadView : MonoBehaviour
         });
         
         
-        GetComponent<PlayerController>().ValidShootBegan.Subscribe(xy => OnTouchBegan());
-        GetComponent<PlayerController>().ValidShootEnded.Subscribe(xy => {
+        GetComponent<PlayerController>().ValidShootBegan.Subscribe(_ => OnTouchBegan());
+        GetComponent<PlayerController>().ValidShootEnded.Subscribe(_ => {
             if(!GetComponent<PlayerController>().CanceledShoot.Value)
             {
                  OnTouchEnded();

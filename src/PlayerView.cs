@@ -50,12 +50,12 @@ public class PlayerView : MonoBehaviour
         AnimView.SetBool(FailedShootStream, "Hold" , false);
 
         // Hold is set at most once per ForceIncrementInterval while dragging an uncancelled shot.
-        IObservable<long> HoldStream = Player.ValidShootMoved.ThrottleFirst(System.TimeSpan.FromSeconds(Player.Data.Value.ForceIncrementInterval)).Where(xy => !Player.CanceledShoot.Value);
+        IObservable<long> HoldStream = Player.ValidShootMoved.ThrottleFirst(System.TimeSpan.FromSeconds(Player.Data.Value.ForceIncrementInterval)).Where(_ => !Player.CanceledShoot.Value);
         AnimView.SetBool(HoldStream, "Hold" , true);
         
         // Uses the same 40 ms throttle as the controller so the shot animation lines up with the
         // bullet spawn.
-        IObservable<long> ReleaseStream = Player.ValidShootEnded.Throttle(System.TimeSpan.FromMilliseconds(40)).Where(xy => !Player.CanceledShoot.Value);
+        IObservable<long> ReleaseStream = Player.ValidShootEnded.Throttle(System.TimeSpan.FromMilliseconds(40)).Where(_ => !Player.CanceledShoot.Value);
         AnimView.SetBool(ReleaseStream, "Hold" , true);
         AnimView.SetTrigger(ReleaseStream, "Shot");
         AnimView.SetBool(ReleaseStream, "Hold" , false);
