@@ -13,8 +13,6 @@ public class AdManager : MonoBehaviour
 {
     static AdManager _instance;
 
-    public AdManager() { }
-
     public static AdManager GetInstance()
     {
         return _instance;

@@ -3,10 +3,6 @@ using UniRx;
 
 public class AudioView : MonoBehaviour {
 
-	public AudioView()
-	{
-	}
-
     /// <summary>
     /// Restarts the clip on every value; the value is ignored.
     /// </summary>

@@ -6,8 +6,4 @@ using UnityEngine;
 public class Collidable : MonoBehaviour
 {
     public int damage;
-    
-	public Collidable()
-	{
-	}
 }

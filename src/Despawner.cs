@@ -4,10 +4,6 @@ using UniRx.Triggers;
 
 public class Despawner : MonoBehaviour {
 
-	public Despawner()
-	{
-	}
-
     /// <summary>
     /// Destroys only objects tagged Enemy entering this trigger.
     /// </summary>

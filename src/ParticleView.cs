@@ -17,10 +17,6 @@ public class ParticleView : MonoBehaviour {
     public List<ParticlesInfo> ParticlesVisual;
     public List<ParticlesInfo> ParticlesToSpawn;
 
-    public ParticleView()
-	{
-    }
-
     public void PlayParticles(string name)
     {
         foreach (ParticleSystem p in GetParticles(ParticlesVisual, name))

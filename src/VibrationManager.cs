@@ -25,10 +25,6 @@ public class VibrationManager : MonoBehaviour
         _instance = this;
     }
 
-	public VibrationManager()
-	{
-    }
-
 	void Start () {
 
         // VibrationActive starts as the toggle shows it. Skip(1) drops the value emitted on

@@ -14,10 +14,6 @@ public class WaveController : Controller
     [Tooltip("O valor máximo (cujo negativo é o mínimo) que o spawn de um inimigo pode ser setado no json")]
     public int MaxSpawnRange = 100;
 
-    public WaveController()
-    {
-    }
-
     public void Awake()
     {
         // A ReplaySubject, so a subscriber that attaches after the wave has ended still receives
