@@ -5,10 +5,10 @@ using UniRx.Triggers;
 
 public class ActivateScreenElement : MonoBehaviour
 {
-    [HeaderAttribute("References")]
+    [Header("References")]
     public List<GameObject> ScreenElements;
 
-    [HeaderAttribute("Modifiers")]
+    [Header("Modifiers")]
     public List<ScreenManager.ScreenType> ActiveScreens;
 
     void Start()

@@ -5,7 +5,7 @@ using UniRx.Triggers;
 
 public class ButtonScreenChange : MonoBehaviour
 {
-    [HeaderAttribute("Modifiers")]
+    [Header("Modifiers")]
     public ScreenManager.ScreenType NextScreen;
     public bool Back;
     /// <summary>

@@ -32,7 +32,6 @@ public class ConfigAudioController : MonoBehaviour {
                 if (b) {
                     AudioManager.GetInstance().clickConfigMusicSFX.Play();
                 }
-                return;
             });
 
         SoundButton.OnValueChangedAsObservable()
@@ -41,7 +40,6 @@ public class ConfigAudioController : MonoBehaviour {
                 if (b) {
                     AudioManager.GetInstance().clickConfigSoundsSFX.Play();
                 }
-                return;
             });
         
         VibrationButton.OnValueChangedAsObservable()
@@ -50,7 +48,6 @@ public class ConfigAudioController : MonoBehaviour {
                 if (b) {
                     AudioManager.GetInstance().clickConfigRumbleSFX.Play();
                 }
-                return;
             });
 
         CreditsButton.OnClickAsObservable()

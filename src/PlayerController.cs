@@ -28,7 +28,7 @@ public class PlayerController : MonoBehaviour
     [HideInInspector] public IObservable<long> ValidShootMoved;
     [HideInInspector] public IObservable<long> ValidShootEnded;
 
-    [HeaderAttribute("References")]
+    [Header("References")]
     public GameObject Bullet;
     
     private Vector2 touchStartPosition = new Vector2();

@@ -7,12 +7,12 @@ using UniRx;
 /// </summary>
 public class PlayerHeadView : MonoBehaviour
 {
-    [HeaderAttribute("References")]
+    [Header("References")]
     public GameObject Arrow;
     public GameObject DirectionVisual;
     public GameObject Head;
 
-    [HeaderAttribute("Modifiers")]
+    [Header("Modifiers")]
     public Color MaxColor;
 
 

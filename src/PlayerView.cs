@@ -8,7 +8,7 @@ using UniRx.Triggers;
 /// </summary>
 public class PlayerView : MonoBehaviour
 {
-    [HeaderAttribute("References")]
+    [Header("References")]
     public StringView HealthText;
     public StringView ScoreText;
     public StringView ScoreResultText;

@@ -4,7 +4,7 @@ using UniRx.Triggers;
 
 public class StartTextView : MonoBehaviour
 {
-    [HeaderAttribute("Modifiers")]
+    [Header("Modifiers")]
     public ScreenManager.ScreenType Screen;
     
     void Start()
