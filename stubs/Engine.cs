@@ -123,8 +123,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -379,7 +377,5 @@ namespace UnityEngine
     {
         public static float timeScale = 1;
         public static float fixedDeltaTime = Host.FrameSeconds;
-        public static float deltaTime { get { return Host.FrameSeconds * timeScale; } }
-        public static float time { get { return (float)Host.scaledTime; } }
     }
 }

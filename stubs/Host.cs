@@ -256,8 +256,6 @@ namespace UnityEngine
             prefs[key] = value.ToString();
             System.IO.File.WriteAllLines(File, prefs.Select(p => p.Key + "=" + p.Value).ToArray());
         }
-
-        public static void Save() { }
     }
 
     public class TextAsset : Object
